@@ -20,8 +20,9 @@ namespace Memozation
             TitleTextBox.Text = Note.Title;
             ContentTextBox.Text = Note.Content;
 
-            // フォントサイズの設定
+            // フォントとフォントサイズの設定
             ContentTextBox.FontSize = Properties.Settings.Default.FontSize;
+            ContentTextBox.FontFamily = new FontFamily(Properties.Settings.Default.FontFamily);
 
             // EditNote is this same window, so its background set below replaces this one. Every
             // ConvertFromString call throws if a colour setting can't be parsed.

@@ -16,8 +16,8 @@ namespace Memozation
     public partial class SettingsWindow : Window
     {
         /// <summary>
-        /// The caller's editor. This dialog sets its font directly, so font choices show in the
-        /// editor as soon as Apply is pressed.
+        /// The caller's editor. This dialog sets its font directly; MainWindow has no editor open
+        /// and passes a spare box, and EditNoteWindow applies the saved font when it opens.
         /// </summary>
         private readonly TextBox _textBox;
 
@@ -61,7 +61,7 @@ namespace Memozation
             FontFamilyComboBox.ItemContainerGenerator.StatusChanged += (sender, e) =>
             {
                 if (FontFamilyComboBox.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
-                    foreach (var item in FontFamilyComboBox.ItemsSource)
+                    foreach (var item in FontFamilyComboBox.Items)
                     {
                         var container = (ComboBoxItem)FontFamilyComboBox.ItemContainerGenerator.ContainerFromItem(item);
                         if (container != null)
@@ -126,6 +126,7 @@ namespace Memozation
             }
             // Tells the user that background colours take effect after a restart.
             MessageBox.Show("背景色は再起動後に反映されます！", "更新");
+            this.DialogResult = true;
             this.Close();
         }
 
