@@ -320,7 +320,7 @@ namespace Memozation
             NotesListView.ScrollIntoView(NotesListView.SelectedItem);
         }
 
-        private void LoadTextFilesFromFolder(string folderPath)
+        private bool LoadTextFilesFromFolder(string folderPath)
         {
             try
             {
@@ -366,12 +366,13 @@ namespace Memozation
                 {
                     MessageBox.Show("指定されたフォルダにテキストファイルが見つかりませんでした。", "情報", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
+                return true;
             }
             catch (Exception ex)
             {
-                // Any exception ends the loop. The completion message in the caller is still shown
-                // afterwards.
+                // Any exception ends the loop, and the caller then shows no completion message.
                 MessageBox.Show("エラーが発生しました: " + ex.Message, "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
+                return false;
             }
         }
 
@@ -384,9 +385,10 @@ namespace Memozation
                 {
                     // 選択したフォルダ内の全てのテキストファイルを取得し、それぞれの内容をメモとして読み込む
                     string folderPath = dialog.SelectedPath;
-                    LoadTextFilesFromFolder(folderPath);
-
-                    MessageBox.Show("インポートが完了しました。", "情報", MessageBoxButton.OK, MessageBoxImage.Information);
+                    if (LoadTextFilesFromFolder(folderPath))
+                    {
+                        MessageBox.Show("インポートが完了しました。", "情報", MessageBoxButton.OK, MessageBoxImage.Information);
+                    }
                 }
             }
         }
