@@ -25,7 +25,7 @@ namespace Memozation
         {
             InitializeComponent();
             // なぜか行番号の入力欄にフォーカスが移らず、日付部の入力欄に移ってしまったため強制的にフォーカスを移動させた
-            this.LineNumberTextBox.Focus();
+            this.DateTextBox.Focus();
         }
 
         private void OkButton_Click(object sender, RoutedEventArgs e)
@@ -48,7 +48,7 @@ namespace Memozation
         {
             // Any text that DateTime.Parse accepts under the current culture passes, not only the
             // m/d form.
-            InputDate = this.LineNumberTextBox.Text;
+            InputDate = this.DateTextBox.Text;
             DateTime dt;
 
             try
@@ -60,13 +60,13 @@ namespace Memozation
             {
                 InputDate = null;
                 MessageBox.Show("日付を正しく入力してください(m/dの形式)");
-                this.LineNumberTextBox.Focus();
-                this.LineNumberTextBox.SelectAll();
+                this.DateTextBox.Focus();
+                this.DateTextBox.SelectAll();
                 return false;
             }
         }
 
-        private void LineNumberTextBox_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void DateTextBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
             {

@@ -94,7 +94,7 @@ namespace Memozation
         private void ScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
             // スクロールが発生するたびにListViewのアイテムを処理する
-            SubListView_Loaded();
+            ColorListViewItems();
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Memozation
         /// Under virtualization only realized items have containers. ContainerFromItem returns null
         /// for the rest, so those are skipped and get coloured when they scroll into view.
         /// </summary>
-        private void SubListView_Loaded()
+        private void ColorListViewItems()
         {
             //ListViewの初期は装飾されないのらしい
             foreach (var item in NotesListView.ItemsSource)
@@ -155,7 +155,7 @@ namespace Memozation
 
         private void ListView_Loaded(object sender, RoutedEventArgs e)
         {
-            SubListView_Loaded();
+            ColorListViewItems();
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace Memozation
             }
         }
 
-        private void GotoLineMenuItem_Click(object sender, RoutedEventArgs e)
+        private void GotoDateMenuItem_Click(object sender, RoutedEventArgs e)
         {
             GotoDialog dlg = new GotoDialog();
 

@@ -102,10 +102,10 @@ namespace Memozation
             }
             // An empty or non-numeric size fails TryParse and leaves both the editor size and the
             // saved size unchanged, while "16" sets both to 16.
-            if (double.TryParse(FontSizeComboBox.Text, out double FSresult))
+            if (double.TryParse(FontSizeComboBox.Text, out double fontSize))
             {
-                _textBox.FontSize = FSresult;
-                Properties.Settings.Default.FontSize = FSresult;
+                _textBox.FontSize = fontSize;
+                Properties.Settings.Default.FontSize = fontSize;
             }
             if (TextColorComboBox.SelectedItem != null)
             {
@@ -134,8 +134,8 @@ namespace Memozation
         {
             // Owner ties the About window to this dialog, and ShowDialog blocks here until the
             // About window closes.
-            var AboutWindow = new AboutWindow { Owner = this };
-            AboutWindow.ShowDialog();
+            var aboutWindow = new AboutWindow { Owner = this };
+            aboutWindow.ShowDialog();
         }
     }
 }
