@@ -49,11 +49,10 @@ namespace Memozation
             // Any text that DateTime.Parse accepts under the current culture passes, not only the
             // m/d form.
             InputDate = this.DateTextBox.Text;
-            DateTime dt;
 
             try
             {
-                dt = DateTime.Parse(this.InputDate);
+                DateTime.Parse(this.InputDate);
                 return true;
             }
             catch (Exception)

@@ -103,7 +103,7 @@ namespace Memozation
         /// </summary>
         private ScrollViewer GetScrollViewer(DependencyObject obj)
         {
-            if (obj is ScrollViewer) return obj as ScrollViewer;
+            if (obj is ScrollViewer scrollViewer) return scrollViewer;
 
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); i++)
             {
